@@ -27,7 +27,7 @@ public partial class GettingStartedPage : ContentPage
     {
         SafeUi.Safely(this, async () =>
         {
-            await Microsoft.Maui.ApplicationModel.Launcher.Default.OpenAsync("https://tutorials.example/solvador/free/tutorial");
+            await Microsoft.Maui.ApplicationModel.Launcher.Default.OpenAsync(SolvadorEdition.TutorialUrl);
         });
     }
 }

@@ -1,4 +1,3 @@
-using Solvador.Resources;
 using Solvador.Services;
 
 namespace Solvador;

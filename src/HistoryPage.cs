@@ -5,7 +5,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;
 using Solvador.Controls;
-using Solvador.Resources;
 using Solvador.Models;
 using Solvador.Services;
 

@@ -19,12 +19,12 @@ namespace Solvador
 
         private void OnVideoAnalysisTapped(object sender, TappedEventArgs e)
         {
-            _ = this.Safely(async () => await Shell.Current.GoToAsync("//VideoAnalysisPage"));
+            this.Safely(async () => await Shell.Current.GoToAsync("//VideoAnalysisPage"));
         }
 
         private void OnMultiVideoAnalysisTapped(object sender, TappedEventArgs e)
         {
-            _ = this.Safely(async () =>
+            this.Safely(async () =>
             {
                 await Task.CompletedTask;
             });
@@ -32,7 +32,7 @@ namespace Solvador
 
         private void OnTextAnalysisTapped(object sender, TappedEventArgs e)
         {
-            _ = this.Safely(async () =>
+            this.Safely(async () =>
             {
                 await Task.CompletedTask;
             });

@@ -15,7 +15,7 @@ namespace Solvador
         /// On the main page, where the history row already exists: attach the
         /// answer to it.
         /// </summary>
-        public static async System.Threading.Tasks.Task<bool> CaptureAsync(Page page, string recordId, string generatedPrompt)
+        public static async System.Threading.Tasks.Task<bool> CaptureAsync(Page page, string recordId, string? generatedPrompt = null)
         {
             // A null clipboard is passed on as is; ResultCapture turns it into the Empty outcome
             // shown to the user.

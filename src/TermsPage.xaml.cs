@@ -21,7 +21,7 @@ public partial class TermsPage : ContentPage
         SafeUi.Safely(this, async () =>
         {
             // The address must match the full agreement this summary defers to.
-            await Launcher.Default.OpenAsync(new Uri("https://garsano.example/solvador/eula"));
+            await Launcher.Default.OpenAsync(new Uri(SolvadorEdition.LicenseUrl));
         });
     }
 }

@@ -146,8 +146,8 @@ public sealed class VerdictView : HorizontalStackLayout
         return border;
     }
 
-    private static readonly Color Good = Color.FromArgb("#2E7D32");
-    private static readonly Color Middling = Color.FromArgb("#B26A00");
-    private static readonly Color Bad = Color.FromArgb("#A03030");
-    private static readonly Color Neutral = Color.FromArgb("#5A6572");
+    internal static readonly Color Good = Color.FromArgb("#2E7D32");
+    internal static readonly Color Middling = Color.FromArgb("#B26A00");
+    internal static readonly Color Bad = Color.FromArgb("#A03030");
+    internal static readonly Color Neutral = Color.FromArgb("#5A6572");
 }

@@ -33,7 +33,7 @@ public sealed record AnalysisRecord
 
     public DateTimeOffset? ResultSavedAt { get; init; }
 
-    public Verdict Verdict { get; init; }
+    public Verdict? Verdict { get; init; }
 
     /// <summary>
     /// Derived from Result, so it is left out of JSON; a blank or whitespace-only answer counts as
