@@ -133,31 +133,23 @@ public sealed class UiLoop : SynchronizationContext, IDispatcher, IDispatcherPro
         });
     }
 
-    /// <summary>The animation ticker a screen's refresh drives, here about 60 times a second.</summary>
-    public sealed class Ticker(UiLoop loop) : ITicker
+    /// <summary>The animation ticker a screen's refresh drives, here a timer on the queue.</summary>
+    public sealed class Ticker : ITicker
     {
-        bool _running;
-        public bool IsRunning => _running;
+        readonly IDispatcherTimer _timer;
+
+        public Ticker(UiLoop loop)
+        {
+            _timer = loop.CreateTimer();
+            _timer.Interval = TimeSpan.FromMilliseconds(1000.0 / MaxFps);
+            _timer.Tick += (_, _) => Fire?.Invoke();
+        }
+
+        public bool IsRunning => _timer.IsRunning;
         public bool SystemEnabled => true;
         public int MaxFps { get; set; } = 60;
         public Action? Fire { get; set; }
-
-        public void Start()
-        {
-            if (_running)
-                return;
-            _running = true;
-            Schedule();
-        }
-
-        public void Stop() => _running = false;
-
-        void Schedule() => loop.DispatchDelayed(TimeSpan.FromMilliseconds(1000.0 / MaxFps), () =>
-        {
-            if (!_running)
-                return;
-            Fire?.Invoke();
-            Schedule();
-        });
+        public void Start() => _timer.Start();
+        public void Stop() => _timer.Stop();
     }
 }

@@ -225,5 +225,10 @@ public class JobTests
         Assert.Contains("Tabs: Home  [Video]", screen);
         Assert.Contains("[text field] https://youtu.be/Wb6yJ1sNf4U", screen);
         Assert.Null(ShareReceiver.PendingSharedText);
+
+        // A share that starts the app arrives before the app is there to hear it.
+        ShareReceiver.PendingSharedText = Uncaptioned;
+        Assert.Contains("[text field] " + Uncaptioned, Restart().Execute("show"));
+        Assert.Null(ShareReceiver.PendingSharedText);
     }
 }
