@@ -116,7 +116,19 @@ public static class AnalysisFormatter
         _ => VerdictView.Neutral,
     };
 
-    /// <summary>Escaped text with its web addresses made into links.</summary>
-    static string Inline(string text) =>
-        WebAddress.Replace(WebUtility.HtmlEncode(text), m => $"<a href=\"{m.Value}\">{m.Value}</a>");
+    /// <summary>Escaped text with its web addresses made into links. The addresses are found
+    /// before escaping, so a quotation mark after one is not taken into it.</summary>
+    static string Inline(string text)
+    {
+        var html = new StringBuilder();
+        var at = 0;
+        foreach (Match address in WebAddress.Matches(text))
+        {
+            var url = WebUtility.HtmlEncode(address.Value);
+            html.Append(WebUtility.HtmlEncode(text[at..address.Index])).Append($"<a href=\"{url}\">{url}</a>");
+            at = address.Index + address.Length;
+        }
+
+        return html.Append(WebUtility.HtmlEncode(text[at..])).ToString();
+    }
 }

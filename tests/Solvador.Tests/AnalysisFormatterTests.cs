@@ -13,7 +13,7 @@ public class AnalysisFormatterTests
             [SUB] Sub & heading
             [CAUTION] Check https://example.org/a?b=1&c=2.
             - [MOSTLY_EXACT] Mostly - the budget grew
-            - [MIXED] Mixed "evidence"
+            - [MIXED] Mixed "evidence" at "https://example.org/m"
             - plain item
             [NOT_CORROBORATED] Not corroborated - a line
             [OUTDATED] Outdated - a line
@@ -27,7 +27,7 @@ public class AnalysisFormatterTests
             <p class="caution">Check <a href="https://example.org/a?b=1&amp;c=2">https://example.org/a?b=1&amp;c=2</a>.</p>
             <ul>
             <li style="color:#2E7D32">Mostly - the budget grew</li>
-            <li style="color:#B26A00">Mixed &quot;evidence&quot;</li>
+            <li style="color:#B26A00">Mixed &quot;evidence&quot; at &quot;<a href="https://example.org/m">https://example.org/m</a>&quot;</li>
             <li>plain item</li>
             </ul>
             <p style="color:#A03030">Not corroborated - a line</p>
