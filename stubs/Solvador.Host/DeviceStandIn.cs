@@ -312,9 +312,6 @@ public sealed class DeviceStandIn
                 var texts = string.Join(" · ", Descendants(view).OfType<Label>().Select(TextOf).Where(t => t.Length > 0));
                 Number(new Target(texts, Tap: () => SendTapped.Invoke(tap, new object?[] { view, null })), texts);
                 return;
-            case ScrollView scrollView:
-                HookScrolling(scrollView);
-                break;
             case Label label:
                 if (TextOf(label) is { Length: > 0 } text)
                     Line(text);
