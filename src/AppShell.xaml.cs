@@ -28,6 +28,9 @@ public partial class AppShell : Shell
     void OpenShared(string sharedText)
     {
         ShareReceiver.PendingSharedText = null;
-        SafeUi.Safely(this, () => GoToAsync("//VideoAnalysisPage?videoUrl=" + Uri.EscapeDataString(sharedText)));
+        // Shell unescapes a query value twice on its way to the page, once as it reads the address
+        // and once as it sets the property, so the text is escaped twice to arrive as it was shared.
+        var escaped = Uri.EscapeDataString(Uri.EscapeDataString(sharedText));
+        SafeUi.Safely(this, () => GoToAsync("//VideoAnalysisPage?videoUrl=" + escaped));
     }
 }

@@ -136,9 +136,9 @@ public partial class VideoAnalysisPage : ContentPage
     {
         set
         {
-            // Query values arrive escaped; unescaping an empty value gives an empty field, and
+            // Shell has already unescaped the query value, so it goes into the field as it is, and
             // setting the field runs the same preview path as typing.
-            var url = Uri.UnescapeDataString(value ?? "");
+            var url = value ?? "";
             VideoUrlEntry.Text = url;
         }
     }

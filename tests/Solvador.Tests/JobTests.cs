@@ -220,10 +220,11 @@ public class JobTests
     [Fact]
     public void SharedLink_OpensTheVideoTabWithIt()
     {
-        var screen = Fresh().Run("share https://youtu.be/Wb6yJ1sNf4U");
+        // The link is kept as it was shared, escapes and all.
+        var screen = Fresh().Run("share https://youtu.be/Wb6yJ1sNf4U?si=a%2Bb");
 
         Assert.Contains("Tabs: Home  [Video]", screen);
-        Assert.Contains("[text field] https://youtu.be/Wb6yJ1sNf4U", screen);
+        Assert.Contains("[text field] https://youtu.be/Wb6yJ1sNf4U?si=a%2Bb", screen);
         Assert.Null(ShareReceiver.PendingSharedText);
 
         // A share that starts the app arrives before the app is there to hear it.
