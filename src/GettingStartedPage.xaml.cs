@@ -17,17 +17,17 @@ public partial class GettingStartedPage : ContentPage
         }
     }
 
-    private void OnBackClicked(object sender, System.EventArgs e)
+    private void OnBackClicked(object sender, EventArgs e)
     {
         // PopAsync is not awaited here.
         SafeUi.Safely(this, () => Navigation.PopAsync());
     }
 
-    private void OnTutorialClicked(object sender, System.EventArgs e)
+    private void OnTutorialClicked(object sender, EventArgs e)
     {
         SafeUi.Safely(this, async () =>
         {
-            await Microsoft.Maui.ApplicationModel.Launcher.Default.OpenAsync(SolvadorEdition.TutorialUrl);
+            await Launcher.Default.OpenAsync(SolvadorEdition.TutorialUrl);
         });
     }
 }

@@ -15,7 +15,7 @@ namespace Solvador
         /// On the main page, where the history row already exists: attach the
         /// answer to it.
         /// </summary>
-        public static async System.Threading.Tasks.Task<bool> CaptureAsync(Page page, string recordId, string? generatedPrompt = null)
+        public static async Task<bool> CaptureAsync(Page page, string recordId, string? generatedPrompt = null)
         {
             // A null clipboard is passed on as is; ResultCapture turns it into the Empty outcome
             // shown to the user.
@@ -29,7 +29,7 @@ namespace Solvador
         /// On the settings page, where there is no row yet: the answer arrives
         /// first, and saving it is what creates the row.
         /// </summary>
-        public static async System.Threading.Tasks.Task<string> SaveNewAsync(Page page, AnalysisRecord draft, string generatedPrompt)
+        public static async Task<string> SaveNewAsync(Page page, AnalysisRecord draft, string generatedPrompt)
         {
             if (draft == null)
             {
@@ -75,7 +75,7 @@ namespace Solvador
         }
 
         /// <summary>The clipboard's text, or null when it holds nothing readable.</summary>
-        private static async System.Threading.Tasks.Task<string> ReadClipboardAsync()
+        private static async Task<string> ReadClipboardAsync()
         {
             // HasText is checked first so a clipboard holding images or nothing reads as null
             // rather than failing.
@@ -84,7 +84,7 @@ namespace Solvador
                 : null;
         }
 
-        private static async System.Threading.Tasks.Task ShowAsync(Page page, CaptureOutcome outcome)
+        private static async Task ShowAsync(Page page, CaptureOutcome outcome)
         {
             // Statuses not listed here show no alert at all.
             switch (outcome.Status)
@@ -92,7 +92,7 @@ namespace Solvador
                 case CaptureStatus.Saved:
                     await page.DisplayAlertAsync(
                         "Answer saved",
-                        "It is in your history." + System.Environment.NewLine + System.Environment.NewLine + Controls.VerdictView.Summarize(outcome.Verdict),
+                        "It is in your history." + Environment.NewLine + Environment.NewLine + Controls.VerdictView.Summarize(outcome.Verdict),
                         "OK");
                     break;
 
@@ -100,7 +100,7 @@ namespace Solvador
                     // Not an error: the answer is there, it just carries no verdict.
                     await page.DisplayAlertAsync(
                         "Answer saved",
-                        "It is in your history." + System.Environment.NewLine + System.Environment.NewLine
+                        "It is in your history." + Environment.NewLine + Environment.NewLine
                             + "The AI left out the machine-readable line at the end, so this one has no badges. The answer itself is saved in full.",
                         "OK");
                     break;
@@ -116,7 +116,7 @@ namespace Solvador
                     await page.DisplayAlertAsync(
                         "That is still the prompt",
                         "The clipboard holds the prompt Solvador made, not an answer."
-                            + System.Environment.NewLine + System.Environment.NewLine
+                            + Environment.NewLine + Environment.NewLine
                             + "Paste it into the AI, wait for the reply, copy the reply, and then come back here.",
                         "OK");
                     break;

@@ -16,13 +16,13 @@ namespace Solvador
         /// async void is deliberate: callers are event handlers that cannot await, so every
         /// exception must be caught in here.
         /// </summary>
-        public static async void Safely(this Page page, System.Func<System.Threading.Tasks.Task> action)
+        public static async void Safely(this Page page, Func<Task> action)
         {
             try
             {
                 await action();
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
                 // ReportAsync swallows its own failures, so this catch never rethrows and the
                 // handler always completes.
@@ -34,7 +34,7 @@ namespace Solvador
         /// Guards the error report itself: when the window is already gone the
         /// alert cannot show either.
         /// </summary>
-        private static async System.Threading.Tasks.Task ReportAsync(Page page, System.Exception ex)
+        private static async Task ReportAsync(Page page, Exception ex)
         {
             try
             {
@@ -42,11 +42,11 @@ namespace Solvador
                 await page.DisplayAlertAsync(
                     "Something went wrong",
                     "The action could not be completed."
-                        + System.Environment.NewLine + System.Environment.NewLine
+                        + Environment.NewLine + Environment.NewLine
                         + ex.Message,
                     "OK");
             }
-            catch (System.Exception)
+            catch (Exception)
             {
                 // No page left to report on; the app has still survived.
             }

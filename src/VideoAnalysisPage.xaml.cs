@@ -1,11 +1,11 @@
-using System.Diagnostics.CodeAnalysis;
+using Microsoft.Maui.Controls.Xaml;
 using Solvador.Controls;
 using Solvador.Models;
 using Solvador.Services;
 
 namespace Solvador;
 
-[Microsoft.Maui.Controls.Xaml.XamlCompilation(Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
+[XamlCompilation(XamlCompilationOptions.Compile)]
 [QueryProperty(nameof(VideoUrl), "videoUrl")]
 public partial class VideoAnalysisPage : ContentPage
 {
