@@ -1,8 +1,4 @@
-#nullable disable
-using System.CodeDom.Compiler;
-using System.Runtime.CompilerServices;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Controls.Shapes;
 using Solvador.Controls;
 using Solvador.Models;
