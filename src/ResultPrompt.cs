@@ -12,7 +12,7 @@ namespace Solvador
     internal static class ResultPrompt
     {
         /// <summary>
-        /// On the main page, where the history row already exists: attach the
+        /// On a saved entry's page, where the history row already exists: attach the
         /// answer to it.
         /// </summary>
         public static async Task<bool> CaptureAsync(Page page, string recordId, string? generatedPrompt = null)
@@ -26,7 +26,7 @@ namespace Solvador
         }
 
         /// <summary>
-        /// On the settings page, where there is no row yet: the answer arrives
+        /// On the Video page, where there is no row yet: the answer arrives
         /// first, and saving it is what creates the row.
         /// </summary>
         public static async Task<string> SaveNewAsync(Page page, AnalysisRecord draft, string generatedPrompt)

@@ -158,9 +158,9 @@ public partial class VideoAnalysisPage : ContentPage
         SummaryButton.IsEnabled = false;
         SummaryButton.Text = "Fetching transcript…";
         Transcript? transcription;
-        // Only a result whose first item is true yields the transcript; any other outcome goes on
+        // Only a result marked Found yields the transcript; any other outcome goes on
         // as a null transcript, which still builds a prompt rather than stopping.
-        try { transcription = (await YoutubeService.GetVideoTranscription(videoUrl)) is { Item1: true, Item2: var t1 } ? t1 : null; }
+        try { transcription = (await YoutubeService.GetVideoTranscription(videoUrl)) is { Found: true, Transcript: var fetched } ? fetched : null; }
         finally { SummaryButton.IsEnabled = true; SummaryButton.Text = "Quick Summary"; }
 
         // The blank-line removal runs before the prompt is built, so the prompt below gets the
@@ -193,7 +193,7 @@ public partial class VideoAnalysisPage : ContentPage
         Transcript? transcription;
         // Same as the summary path: a failed fetch leaves the transcript null, and the finally
         // block restores the button even when the fetch throws.
-        try { transcription = (await YoutubeService.GetVideoTranscription(videoUrl)) is { Item1: true, Item2: var t2 } ? t2 : null; }
+        try { transcription = (await YoutubeService.GetVideoTranscription(videoUrl)) is { Found: true, Transcript: var fetched } ? fetched : null; }
         finally { AnalysisButton.IsEnabled = true; AnalysisButton.Text = "Full Analysis"; }
         transcription = WithoutEmptyLines(transcription);
         var prompt = isSummary
@@ -419,15 +419,15 @@ public partial class VideoAnalysisPage : ContentPage
     // only need to navigate + (re-)set the clipboard in case the user edited the
     // prompt editor before tapping a website button.
     void OnGeminiClicked(object? sender, EventArgs e)
-        => OpenAiSiteAsync("https://gemini.google.com");
+        => OpenAiSite("https://gemini.google.com");
 
     void OnClaudeClicked(object? sender, EventArgs e)
-        => OpenAiSiteAsync("https://claude.ai");
+        => OpenAiSite("https://claude.ai");
 
     void OnChatGptClicked(object? sender, EventArgs e)
-        => OpenAiSiteAsync("https://chatgpt.com");
+        => OpenAiSite("https://chatgpt.com");
 
-    void OpenAiSiteAsync(string url) => SafeUi.Safely(this, async () =>
+    void OpenAiSite(string url) => SafeUi.Safely(this, async () =>
     {
         // An editor emptied by the user leaves the clipboard as it was, and the site still opens.
         if (!string.IsNullOrWhiteSpace(PromptEditor.Text))

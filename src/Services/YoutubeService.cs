@@ -30,7 +30,7 @@ public static class YoutubeService
     /// The video's transcript: (true, transcript) when a caption track was read, (false, null)
     /// when there is none or anything fails. It never throws, since the page goes on without one.
     /// </summary>
-    public static async Task<(bool, Transcript?)> GetVideoTranscription(string url)
+    public static async Task<(bool Found, Transcript? Transcript)> GetVideoTranscription(string url)
     {
         try
         {
